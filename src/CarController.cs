@@ -136,6 +136,7 @@ public class CarController : MonoBehaviour {
 		}
 		
 		Control ();
+		HandBrake ();
 		ReRolling ();
 	}
 	

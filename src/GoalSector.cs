@@ -39,7 +39,8 @@ public class GoalSector : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Rank counts rivals ahead by comparing laps, then path index, then distance along the path.
+	/// Rank counts rivals ahead by comparing laps, then path index, then the distance still to go to
+	/// the target waypoint: the nearer car is ahead.
 	/// </summary>
 	public void RankCheck(){
 		
@@ -60,14 +61,14 @@ public class GoalSector : MonoBehaviour {
 					if(AIPath>CarPath)rank++;
 					else if(AIPath==CarPath){
 						var AIDis=AIcars[i].transform.root.gameObject.GetComponent<AICar>().currentDistance;
-						if(AIDis>CarDis)rank++;
+						if(AIDis<CarDis)rank++;
 					}
 				}else{
 					if(CarPath==0 && AIPath!=0){}
 					else if(CarPath!=0 && AIPath==0)rank++;
 					else if(CarPath==0 && AIPath==0){
 						var AIDisL=AIcars[i].transform.root.gameObject.GetComponent<AICar>().currentDistance;
-						if(AIDisL>CarDis)rank++;
+						if(AIDisL<CarDis)rank++;
 					}
 				}
 			}

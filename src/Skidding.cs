@@ -38,6 +38,7 @@ public class Skidding : MonoBehaviour {
 		// && binds tighter than ||. A skid comes from sideways slip of at least skidAt, or a
 		// grounded rear wheel under throttle below 300 rpm.
 		if (skidAt <= currentFrictionValue || (rpmf < 300) && (CarObj.transform.root.GetComponent<CarController>().Sp == 1) && rearWheel == true && hit.collider ) { 
+			SkidObj.renderer.enabled = true;
 			if (!skidON){ 
 				// Starts the sound only when a skid begins, not every frame.
 				if (audioIN == true) SkidObj.GetComponent<AudioSource>().Play();

@@ -62,7 +62,7 @@ public class DrivingTests {
 		Play.Then("set Car/WheelRL WheelCollider isGrounded true", "set Car/WheelRL WheelCollider rpm 299", "key z", "wait 0.02");
 		Assert.True(skids("WheelRL"));
 		Assert.False(skids("WheelRR"));
-		if (scene == "Training") Assert.True(Play.Find<Renderer>("Car/WheelRL/skidMark").enabled);
+		Assert.True(Play.Find<Renderer>("Car/WheelRL/skidMark").enabled);
 		Play.Then("set Car/WheelRL WheelCollider rpm 300", "wait 0.02");
 		Assert.False(Play.Find<AudioSource>("Car/WheelRL/skidMark").isPlaying);
 		Assert.False(Play.Find<Renderer>("Car/WheelRL/skidMark").enabled);

@@ -244,4 +244,22 @@ public class RaceTests {
 		Assert.Equal(0, Car().currentPath);
 		Assert.Contains("Pos : 2 / 5", screen);
 	}
+
+	[Fact]
+	public void RankingPutsTheCarNearerTheSameWaypointAhead() {
+		Assert.Contains("Pos : 2 / 5", Go("wait 0.04"));
+		string screen = Play.Then("set Car Transform position 11.7,0.5,-28.3", "set RivalCar1 Transform position 6,0.5,-15", "wait 0.04");
+		Assert.Equal(new[] { 0, 0, 1 }, new[] { Car().currentPath, Rival(1).currentPath, Rival(2).currentPath });
+		Assert.Contains("Pos : 2 / 5", screen);
+	}
+
+	[Fact]
+	public void HandbrakeBrakesTheFrontCutsTheDriveAndLoosensTheRear() {
+		Go("set Car/WheelRL WheelCollider rpm 400", "key z", "key c", "set Car Rigidbody velocity 0,0,5", "wait 0.04");
+		CarController car = Car();
+		Assert.Equal(new[] { 50f, 50, 0, 0 }, new[] { car.WheelFL.brakeTorque, car.WheelFR.brakeTorque, car.WheelRL.motorTorque, car.WheelRR.motorTorque });
+		Assert.Equal(new[] { 0.04f, 0.08f }, new[] { car.WheelRR.forwardFriction.stiffness, car.WheelRL.sidewaysFriction.stiffness });
+		Play.Then("release c", "wait 0.04");
+		Assert.Equal(new[] { 0f, 30.3f, 1 }, new[] { car.WheelFL.brakeTorque, car.WheelRL.motorTorque, car.WheelRR.forwardFriction.stiffness });
+	}
 }
