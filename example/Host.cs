@@ -57,7 +57,7 @@ public static class Host {
 					break;
 				default: output.WriteLine("unknown command: " + words[0]); break;
 			}
-		} catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is FormatException) {
+		} catch (Exception e) {
 			output.WriteLine("cannot do '" + line + "': " + e.Message);
 		}
 	}

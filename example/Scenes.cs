@@ -44,7 +44,7 @@ public static class Scenes {
 	static Texture2D Art(string name) { return new Texture2D { name = name }; }
 	static Texture[] Arts(string name, int count) { return Enumerable.Range(1, count).Select(i => (Texture)Art(name + i)).ToArray(); }
 	static Material Paint(string name) { return new Material { name = name }; }
-	static Camera Camera(string name) { return Make(name).AddComponent<Camera>(); }
+	static Camera MakeCamera(string name) { return Make(name).AddComponent<Camera>(); }
 
 	/// <summary>A holder with wing1..wingN, their renderers off.</summary>
 	static GameObject Wings(Transform parent, int count) {
@@ -71,9 +71,9 @@ public static class Scenes {
 		rival.widthZ = 2;
 		menu.RivalBody_M_Material = Paint("RivalBody_M");
 		menu.RivalBody_M_Texture = Arts("rivalPaint", 4);
-		menu.Camera1 = Camera("Camera1");
-		menu.Camera2 = Camera("Camera2");
-		menu.Camera3 = Camera("Camera3");
+		menu.Camera1 = MakeCamera("Camera1");
+		menu.Camera2 = MakeCamera("Camera2");
+		menu.Camera3 = MakeCamera("Camera3");
 		Make("Menu_road").AddComponent<Menu_road>();
 	}
 
@@ -88,7 +88,7 @@ public static class Scenes {
 		garage.car_Q1_wing_four = Wings(current.transform, 4);
 		garage.carBody_Q2_Material = Paint("CarBody_Q2");
 		garage.car_Q2_wing_four = Wings(next.transform, 4);
-		garage.Camera2 = Camera("Camera2");
+		garage.Camera2 = MakeCamera("Camera2");
 		garage.yajirushi = Art("arrow");
 		Make("SabCamera", null, 0, 5, -10).AddComponent<SabCamera>().target = current;
 	}

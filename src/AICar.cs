@@ -50,8 +50,7 @@ public class AICar : MonoBehaviour {
 	void  Steer (){
 		// The farther the target lies to the side, the harder the front wheels turn toward it.
 		Vector3 target = transform.InverseTransformPoint(path[currentPath].transform.position);
-		float steerInput = 0;
-		if (target.magnitude > 0) steerInput = maxSteerAngle * target.x / target.magnitude;
+		float steerInput = maxSteerAngle * target.x / target.magnitude;
 		
 		wheelFL.steerAngle = steerInput;
 		wheelFR.steerAngle = steerInput;

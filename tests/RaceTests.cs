@@ -69,6 +69,8 @@ public class RaceTests {
 		Assert.True(Play.Find<AudioSource>("bgmWinner").isPlaying);
 		Assert.Equal(-5, GameObject.Find("Car").transform.position.y);
 		Assert.True(GameObject.Find("Car").rigidbody.isKinematic);
+		Assert.Equal(1, Car().Sp);
+		Assert.Equal(30.3f, Car().WheelRL.motorTorque);
 		Assert.True(Play.Find<Renderer>("CarDamy(Clone)/RivalCar/vehicle-04/wing_four/wing2").enabled);
 		Assert.DoesNotContain("Battle 004 Clear!", Play.Then("wait 0.8"));
 		screen = Play.Then("wait 2");
@@ -185,15 +187,6 @@ public class RaceTests {
 		Assert.Equal(40, car.localEulerAngles.z, 2);
 		Play.Then("wait 0.2");
 		Assert.Equal("(0, 90, 0)", car.localEulerAngles.ToString());
-	}
-
-	[Fact]
-	public void AfterTheFinishTheCarDrivesItself() {
-		Go();
-		for (int lap = 0; lap < 3; lap++) Lap("Car");
-		Play.Then("wait 0.02");
-		Assert.Equal(1, Car().Sp);
-		Assert.Equal(30.3f, Car().WheelRL.motorTorque);
 	}
 
 	[Fact]

@@ -20,6 +20,7 @@ namespace UnityEngine {
 
 	public struct WheelFrictionCurve {
 		public float stiffness;
+		public override string ToString() { return "stiffness " + Mathf.Text(stiffness); }
 	}
 
 	public struct WheelHit {
