@@ -136,7 +136,7 @@ public static class Scenes {
 		game.RivalCar3 = Rival("RivalCar3", 2, -10);
 		game.RivalCar4 = Rival("RivalCar4", -2, -15);
 		game.CarDamy = Prefab("CarDamy");
-		Wings(Make("vehicle-04", Make("RivalCar", game.CarDamy.transform, 0, 0, 0).transform, 0, 0, 0).transform, 4);
+		RivalBody(game.CarDamy);
 		game.GoalText = Make("GoalText");
 		game.GoalText.AddComponent<TextMesh>();
 		game.carBodyMaterial = Paint("CarBody");
@@ -205,15 +205,10 @@ public static class Scenes {
 			skid.skidSmoke = smoke;
 			skid.rearWheel = i >= 2;
 			skid.CarObj = car;
-			if (i == 0) control.WheelFL = wheel.AddComponent<WheelCollider>();
-			if (i == 1) control.WheelFR = wheel.AddComponent<WheelCollider>();
-			if (i == 2) control.WheelRL = wheel.AddComponent<WheelCollider>();
-			if (i == 3) control.WheelRR = wheel.AddComponent<WheelCollider>();
+			System.Type controlType = ((object)control).GetType();
+			controlType.GetField("Wheel" + wheels[i]).SetValue(control, wheel.AddComponent<WheelCollider>());
 			Transform mesh = Make("wheel_" + wheels[i], car.transform, x, 0, z).transform;
-			if (i == 0) control.WheelFLTrans = mesh;
-			if (i == 1) control.WheelFRTrans = mesh;
-			if (i == 2) control.WheelRLTrans = mesh;
-			if (i == 3) control.WheelRRTrans = mesh;
+			controlType.GetField("Wheel" + wheels[i] + "Trans").SetValue(control, mesh);
 		}
 		return car;
 	}
@@ -228,7 +223,12 @@ public static class Scenes {
 		ai.wheelFR = Make("WheelFR", rival.transform, 0.8f, 0, 1.3f).AddComponent<WheelCollider>();
 		ai.wheelRL = Make("WheelRL", rival.transform, -0.8f, 0, -1.3f).AddComponent<WheelCollider>();
 		ai.wheelRR = Make("WheelRR", rival.transform, 0.8f, 0, -1.3f).AddComponent<WheelCollider>();
-		Wings(Make("vehicle-04", Make("RivalCar", rival.transform, 0, 0, 0).transform, 0, 0, 0).transform, 4);
+		RivalBody(rival);
 		return rival;
+	}
+
+	/// <summary>RivalCar/vehicle-04 with its wing holder, as the rivals and the dummy car have it.</summary>
+	static void RivalBody(GameObject car) {
+		Wings(Make("vehicle-04", Make("RivalCar", car.transform, 0, 0, 0).transform, 0, 0, 0).transform, 4);
 	}
 }

@@ -23,7 +23,7 @@ public class AICar : MonoBehaviour {
 	//Path
 	public GameObject[] path;
 	public float currentDistance;
-	private float beforePath;
+	private int beforePath;
 	public int currentPath;
 	public int Laps;
 	private bool goalBeforeStay;
