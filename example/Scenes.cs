@@ -166,7 +166,7 @@ public static class Scenes {
 	}
 
 	static void FollowCamera(GameObject car) {
-		GameObject camera = Make("Main Camera", null, -30, 20, 0);
+		GameObject camera = Make("MainCamera", null, -30, 20, 0);
 		camera.AddComponent<Camera>();
 		camera.AddComponent<MainCamera>().mainCar = car;
 	}

@@ -81,7 +81,7 @@ public class DrivingTests {
 		Assert.Equal(23 + Mathf.Sin(t * 6) * 3, GameObject.Find("startYaji").transform.position.y, 4);
 		Assert.Equal(0.8653848f + Mathf.Sin(t * 30) * 0.02f, GameObject.Find("Car/vehicle-03").transform.localPosition.y, 5);
 		Play.Then("set Car Transform position 5,0.5,20", "wait 0.02");
-		Assert.Equal("(-25, 20, 20)", GameObject.Find("Main Camera").transform.position.ToString());
+		Assert.Equal("(-25, 20, 20)", GameObject.Find("MainCamera").transform.position.ToString());
 		Play.Then("wait 3");
 		Assert.Null(GameObject.Find("startYaji"));
 	}
