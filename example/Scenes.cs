@@ -94,6 +94,7 @@ public static class Scenes {
 	}
 
 	static void SabMenu() {
+		Make("SabMenuController").AddComponent<SabMenuController>().pushSound = Sound("pushSound");
 		GameObject camera = Make("Camera", null, 0, 5, -10);
 		camera.AddComponent<Camera>();
 		camera.AddComponent<SabMenuCamera>().target = Make("Car");

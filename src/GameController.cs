@@ -102,12 +102,15 @@ public class GameController : MonoBehaviour {
 	void  Start ()
 	{
 		
+		// The garage saves the car only on a grade-up; grade 0 keeps the stock car of the fields.
+		if(PlayerPrefs.GetInt("BuggyRacing_CarGrade")!=0){
 		CarTopSpeed=PlayerPrefs.GetFloat("BuggyRacing_CarTopSpeed");
 		CarMaxTorque=PlayerPrefs.GetFloat("BuggyRacing_CarMaxTorque");
 		CarhighSpeedSteerAngel=PlayerPrefs.GetFloat("BuggyRacing_CarhighSpeedSteerAngel");
 		
 		CarTexNum=PlayerPrefs.GetInt("BuggyRacing_CarTexNum");
 		CarWingName=PlayerPrefs.GetString("BuggyRacing_CarWingName");
+		}
 		
 		battleNum=PlayerPrefs.GetInt("BuggyRacing_battleNum");
 		totalGold=PlayerPrefs.GetInt("BuggyRacing_totalGold");
@@ -160,7 +163,7 @@ public class GameController : MonoBehaviour {
 		RivalCar4.transform.root.gameObject.GetComponent<AICar>().maxTorque=RivalCar4MaxTorque;
 		
 		
-		// Texture numbers are one-based like RaceSceneNum; a stored 0 indexes -1 and throws.
+		// Texture numbers are one-based like RaceSceneNum; the stock car has texture 1.
 		carBodyMaterial.mainTexture =carTextures[CarTexNum-1];
 		// An empty wing name means no wing; otherwise the named child must exist under
 		// vehicle-03/wing_four or FindChild returns null and this throws.

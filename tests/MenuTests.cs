@@ -28,14 +28,25 @@ public class MenuTests {
 	}
 
 	[Theory]
-	[InlineData(150, "quit")]
-	[InlineData(350, "level loaded: Garage")]
-	[InlineData(550, "level loaded: SabMenu")]
-	public void MenuButtonsSoundThenLeaveHalfASecondLater(int x, string leaving) {
-		Play.Run("Menu", "", "wait 1", "click " + x + " 390", "wait 0.02");
+	[InlineData("Menu", 150, "quit")]
+	[InlineData("Menu", 350, "level loaded: Garage")]
+	[InlineData("Menu", 550, "level loaded: SabMenu")]
+	[InlineData("SabMenu", 150, "level loaded: Menu")]
+	[InlineData("SabMenu", 350, "level loaded: Training")]
+	public void MenuButtonsSoundThenLeaveHalfASecondLater(string scene, int x, string leaving) {
+		Play.Run(scene, "", "wait 1", "click " + x + " 390", "wait 0.02");
 		Assert.NotNull(GameObject.Find("pushSound(Clone)"));
 		Assert.DoesNotContain(leaving, Play.Then("wait 0.4"));
 		Assert.Contains(leaving, Play.Then("wait 0.1"));
+	}
+
+	[Fact]
+	public void RaceSelectStepsWithinTheUnlockedBattlesAndStoresTheRace() {
+		Assert.Contains("label (400, 180, 0, 0) \"Battle 004\"", Play.Run("SabMenu", "battleClearNum=4", "click 600 210", "wait 0.04"));
+		Assert.Contains("\"Battle 003\"", Play.Then("click 200 210", "wait 0.04"));
+		Assert.Contains("level loaded: Main", Play.Then("click 600 390", "wait 0.6"));
+		Assert.Contains("BuggyRacing_battleNum=3\nBuggyRacing_RaceSceneNum=1\nBuggyRacing_RivalCar1TopSpeed=180\n" +
+			"BuggyRacing_RivalCar1MaxTorque=32.5\nBuggyRacing_RivalTexNum=6\nBuggyRacing_RivalWingName=wing1\n", Play.Saved());
 	}
 
 	[Fact]

@@ -52,6 +52,16 @@ public class RaceTests {
 	}
 
 	[Fact]
+	public void NewPlayerRacesBattleOneInTheStockCar() {
+		Assert.Contains("\"Battle 001\"", Play.Run("SabMenu", "", "click 200 210", "wait 0.04"));
+		Assert.Contains("level loaded: Main", Play.Then("click 600 390", "wait 0.6"));
+		Play.Then("wait 3.1");
+		Assert.Equal(new[] { 160, 30, 1.8f }, new[] { Car().topSpeed, Car().maxTorque, Car().highSpeedSteerAngel });
+		Assert.Equal("carPaint1", Play.Find<GameController>("GameController").carBodyMaterial.mainTexture.name);
+		Assert.Contains("BuggyRacing_battleNum=1", Play.Saved());
+	}
+
+	[Fact]
 	public void WinningPaysGoldUnlocksTheNextBattleAndEndsWithMenuAndRetry() {
 		Go();
 		Lap("Car");
