@@ -30,7 +30,7 @@ public class AICar : MonoBehaviour {
 	
 	void  FixedUpdate (){
 		//Speed
-		currentSpeed = 2*22/7*wheelRL.radius*wheelRL.rpm*60/1000; currentSpeed = Mathf.Round(currentSpeed);
+		currentSpeed = 2*22f/7*wheelRL.radius*wheelRL.rpm*60/1000; currentSpeed = Mathf.Round(currentSpeed);
 		
 		RunJudging ();
 		Steer ();

@@ -165,7 +165,7 @@ public class CarController : MonoBehaviour {
 	
 	void  Control (){
 		//Speed
-		currentSpeed = 2*22/7*WheelRL.radius*WheelRL.rpm*60/1000; currentSpeed = Mathf.Round(currentSpeed);
+		currentSpeed = 2*22f/7*WheelRL.radius*WheelRL.rpm*60/1000; currentSpeed = Mathf.Round(currentSpeed);
 		
 		// Torque is given only inside the speed limits and without the handbrake, and is zeroed
 		// otherwise. If both pedals are held, reverse wins because it is set last.
@@ -183,8 +183,10 @@ public class CarController : MonoBehaviour {
 			WheelRR.motorTorque = 0; 
 		}
 		
-		// With no pedal held, a light brake slows the car.
+		// With no pedal held, the drive is cut and a light brake slows the car.
 		if (Sp == 0 & Bp == 0) {
+			WheelRL.motorTorque = 0;
+			WheelRR.motorTorque = 0;
 			WheelRL.brakeTorque = decelerationSpeed;
 			WheelRR.brakeTorque = decelerationSpeed;
 		} else {
@@ -273,13 +275,15 @@ public class CarController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Pitch runs from 1 to 2 across each gear band: with {20, 40, 60} and speed 30 it is 1.5.
-	/// Expects ascending entries, the last above any speed reached.
+	/// Pitch runs from 1 to 2 across each gear band, forward or in reverse: with {20, 40, 60} and
+	/// speed 30 it is 1.5. Expects ascending entries; past the last one the car stays in the top
+	/// gear and the pitch rises above 2. With no entries the pitch is left as it is.
 	/// </summary>
 	void  EngineSound(){
 	
+		if (gearRatio.Length == 0) return;
 		int i = 0;
-		for (i = 0; i < gearRatio.Length; i ++) if (gearRatio[i] > currentSpeed) break;
+		for (i = 0; i < gearRatio.Length - 1; i ++) if (gearRatio[i] > Mathf.Abs(currentSpeed)) break;
 		float gearMin = 0;
 		float gearMax = 0;
 		

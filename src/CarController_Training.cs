@@ -217,7 +217,7 @@ public GUIStyle labelStyle2;
 	
 	// Speed comes from the rear-left wheel only and is rounded to a whole number. The speed limits
 	// and gear pitch compare against this value.
-	currentSpeed=2*22/7*WheelRL.radius*WheelRL.rpm*60/1000;
+	currentSpeed=2*22f/7*WheelRL.radius*WheelRL.rpm*60/1000;
 	currentSpeed=Mathf.Round(currentSpeed);
 	
 	//controling the car
@@ -245,6 +245,8 @@ public GUIStyle labelStyle2;
 	//breaking 
 	if(Sp==0 && Bp==0) 
 	{
+	WheelRL.motorTorque=0;
+	WheelRR.motorTorque=0;
 	WheelRL.brakeTorque=decelerationSpeed;
 	WheelRR.brakeTorque=decelerationSpeed;
 	}else{
@@ -360,14 +362,16 @@ public GUIStyle labelStyle2;
 	
 	/// <summary>
 	/// gearRatio holds ascending speed thresholds, and the gear is the first threshold above the
-	/// current speed. Pitch runs from 1 to 2 within a gear. For {20,50,90} at speed 35:
-	/// (35-20)/(50-20)+1 gives 1.5.
+	/// current speed, forward or in reverse; past the last one the car stays in the top gear.
+	/// Pitch runs from 1 to 2 within a gear. For {20,50,90} at speed 35: (35-20)/(50-20)+1 gives
+	/// 1.5. With no thresholds the pitch is left as it is.
 	/// </summary>
 	public void  EngineSound (){
 	var gearLength= gearRatio.Length;
+	if(gearLength==0) return;
 	int i;
-	for(i=0;i<gearLength;i++){
-	    if(gearRatio[i]>currentSpeed)//determines which gear we are at
+	for(i=0;i<gearLength-1;i++){
+	    if(gearRatio[i]>Mathf.Abs(currentSpeed))//determines which gear we are at
 	    {
 	    	break;
     	}

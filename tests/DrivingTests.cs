@@ -37,7 +37,7 @@ public class DrivingTests {
 	public void FreeDrivingCarDrivesAndHandbrakes() {
 		Play.Run("Training", "", "wait 0.1", "set Car/WheelRL WheelCollider rpm 400", "key z", "wait 0.02");
 		CarController_Training car = Car();
-		Assert.Equal(72, car.currentSpeed);
+		Assert.Equal(75, car.currentSpeed);
 		Assert.Equal(30, car.WheelRL.motorTorque);
 		Play.Then("key c", "set Car Rigidbody velocity 0,0,5", "wait 0.02");
 		Assert.Equal(new[] { 50f, 50, 0, 0 }, new[] { car.WheelFL.brakeTorque, car.WheelFR.brakeTorque, car.WheelRL.motorTorque, car.WheelRR.motorTorque });
@@ -46,6 +46,10 @@ public class DrivingTests {
 		Assert.Equal(0, car.WheelFL.brakeTorque);
 		Assert.Equal(30, car.WheelRL.motorTorque);
 		Assert.Equal(new[] { 1f, 1 }, new[] { car.WheelRL.forwardFriction.stiffness, car.WheelRR.sidewaysFriction.stiffness });
+		Play.Then("release z", "wait 0.02");
+		Assert.Equal(0, car.WheelRR.motorTorque);
+		Play.Then("set Car/WheelRL WheelCollider rpm 2000", "wait 0.02");
+		Assert.Equal(2.77f, car.audio.pitch, 3);
 	}
 
 	[Theory]

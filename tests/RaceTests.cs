@@ -122,16 +122,17 @@ public class RaceTests {
 	public void CarDrivesSteersAndShowsSpeedFromItsKeys() {
 		string screen = Go("set Car/WheelRL WheelCollider rpm 400", "key z", "key right", "wait 0.02");
 		CarController car = Car();
-		Assert.Equal(72, car.currentSpeed);
+		Assert.Equal(75, car.currentSpeed);
 		Assert.Equal(30.3f, car.WheelRR.motorTorque);
 		Assert.Equal(0, car.WheelRL.brakeTorque);
 		Assert.Equal(10, car.WheelFL.steerAngle);
-		Assert.Equal(1.8f, GameObject.Find("Car").audio.pitch, 3);
-		Assert.Contains("texture (0, 0, 160, 160) speedoMeterPointer turned 54 about (80, 80)", screen);
+		Assert.Equal(1.875f, GameObject.Find("Car").audio.pitch, 3);
+		Assert.Contains("texture (0, 0, 160, 160) speedoMeterPointer turned 56.25 about (80, 80)", screen);
 		Play.Then("set Car Rigidbody velocity 0,0,25", "release right", "key left", "wait 0.02");
 		Assert.Equal(-5.9f, car.WheelFR.steerAngle, 3);
 		Play.Then("release z", "release left", "wait 0.02");
 		Assert.Equal(40, car.WheelRR.brakeTorque);
+		Assert.Equal(0, car.WheelRR.motorTorque);
 		Assert.Equal(0, car.WheelFL.steerAngle);
 		Play.Then("key x", "wait 0.02");
 		Assert.Equal(-30.3f, car.WheelRL.motorTorque);
@@ -139,6 +140,8 @@ public class RaceTests {
 		Assert.Equal(0, car.WheelRL.motorTorque);
 		Play.Then("release x", "key z", "set Car/WheelRL WheelCollider rpm 1000", "wait 0.02");
 		Assert.Equal(0, car.WheelRL.motorTorque);
+		Play.Then("set Car/WheelRL WheelCollider rpm 2000", "wait 0.02");
+		Assert.Equal(2.77f, GameObject.Find("Car").audio.pitch, 3);
 	}
 
 	[Fact]
@@ -214,7 +217,7 @@ public class RaceTests {
 		Play.Then("set RivalCar1 Transform localEulerAngles 0,90,0", "wait 0.02");
 		Assert.Equal(-10 * target.z / target.magnitude, rival.wheelFL.steerAngle, 2);
 		Play.Then("set RivalCar1/WheelRL WheelCollider rpm 1000", "wait 0.02");
-		Assert.Equal(180, rival.currentSpeed);
+		Assert.Equal(189, rival.currentSpeed);
 		Assert.Equal(0, rival.wheelRL.motorTorque);
 		Lap("RivalCar1");
 		Assert.Equal(1, rival.Laps);
