@@ -10,9 +10,8 @@ public class CarBodyVibrate : MonoBehaviour {
 
 	
 	void  FixedUpdate (){
-		float myRotate = 0.8653848f + (Mathf.Sin(Time.time*30)*0.02f);
 		Vector3 localPos = transform.localPosition;
-		localPos.y = myRotate;
+		localPos.y = 0.8653848f + (Mathf.Sin(Time.time*30)*0.02f);
 		transform.localPosition = localPos;
 	}
 }

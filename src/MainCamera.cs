@@ -14,15 +14,13 @@ public class MainCamera : MonoBehaviour {
 		
 		// The camera follows the car's x with a fixed 30-unit offset and the car's z exactly,
 		// keeping its own height and rotation.
-		var xx=mainCar.transform.position.x-30;
-		var hy = transform.position;
-		hy.x=xx;
-		transform.position=hy;
+		var position = transform.position;
+		position.x=mainCar.transform.position.x-30;
+		transform.position=position;
 		
-		var zz=mainCar.transform.position.z-0;
-		var hz = transform.position;
-		hz.z=zz;
-		transform.position=hz;
+		position = transform.position;
+		position.z=mainCar.transform.position.z;
+		transform.position=position;
 	}
 	
 }

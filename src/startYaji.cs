@@ -11,10 +11,9 @@ public class startYaji : MonoBehaviour {
 	void  Update () {
 		
 			// Bobs between heights 20 and 26 around 23, roughly once a second.
-			var hy=23f+Mathf.Sin(Time.time*6.0f)*3;
-			var hp = transform.position;
-			hp.y=hy;
-			transform.position=hp;
+			var position = transform.position;
+			position.y=23f+Mathf.Sin(Time.time*6.0f)*3;
+			transform.position=position;
 		
 	}
 }
