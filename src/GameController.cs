@@ -391,20 +391,17 @@ public class GameController : MonoBehaviour {
 		if(gameMode==1 && GUI.Button(new Rect(sw*0/10,sw*1/10+sh*1/8,sh*1/8,sh*1/8),"",labelStyle5)){		
 			Instantiate(pushSound, new Vector3(0, 0, 0), Quaternion.identity);
 			
-			var hy=1.2f;
-			var hp = Car.transform.position;
-			hp.y=hy;
-			Car.transform.position=hp;
+			var carPosition=Car.transform.position;
+			carPosition.y=1.2f;
+			Car.transform.position=carPosition;
 			
-			var hz=0;
-			var nrm=Car.transform.localEulerAngles;
-			nrm.z=hz;
-			Car.transform.localEulerAngles=nrm;
+			var carAngles=Car.transform.localEulerAngles;
+			carAngles.z=0;
+			Car.transform.localEulerAngles=carAngles;
 			
-			var hx=0;
-			var nrm2=Car.transform.localEulerAngles;
-			nrm2.x=hx;
-			Car.transform.localEulerAngles=nrm2;
+			carAngles=Car.transform.localEulerAngles;
+			carAngles.x=0;
+			Car.transform.localEulerAngles=carAngles;
 			
 		}
 	}
