@@ -167,14 +167,14 @@ public class GameController : MonoBehaviour {
 		carBodyMaterial.mainTexture =carTextures[CarTexNum-1];
 		// An empty wing name means no wing; otherwise the named child must exist under
 		// vehicle-03/wing_four or FindChild returns null and this throws.
-		if(CarWingName!="")Car.transform.FindChild("vehicle-03").gameObject.transform.FindChild("wing_four").gameObject.transform.FindChild(CarWingName).gameObject.renderer.enabled=true;
+		if(CarWingName!="")Car.transform.FindChild("vehicle-03").FindChild("wing_four").FindChild(CarWingName).gameObject.renderer.enabled=true;
 		
         rivalBodyMaterial.mainTexture =rivalTextures[RivalTexNum-1];
 		if(RivalWingName!=""){
-			RivalCar1.transform.FindChild("RivalCar").gameObject.transform.FindChild("vehicle-04").gameObject.transform.FindChild("wing_four").gameObject.transform.FindChild(RivalWingName).gameObject.renderer.enabled=true;
-			RivalCar2.transform.FindChild("RivalCar").gameObject.transform.FindChild("vehicle-04").gameObject.transform.FindChild("wing_four").gameObject.transform.FindChild(RivalWingName).gameObject.renderer.enabled=true;
-			RivalCar3.transform.FindChild("RivalCar").gameObject.transform.FindChild("vehicle-04").gameObject.transform.FindChild("wing_four").gameObject.transform.FindChild(RivalWingName).gameObject.renderer.enabled=true;
-			RivalCar4.transform.FindChild("RivalCar").gameObject.transform.FindChild("vehicle-04").gameObject.transform.FindChild("wing_four").gameObject.transform.FindChild(RivalWingName).gameObject.renderer.enabled=true;
+			RivalCar1.transform.FindChild("RivalCar").FindChild("vehicle-04").FindChild("wing_four").FindChild(RivalWingName).gameObject.renderer.enabled=true;
+			RivalCar2.transform.FindChild("RivalCar").FindChild("vehicle-04").FindChild("wing_four").FindChild(RivalWingName).gameObject.renderer.enabled=true;
+			RivalCar3.transform.FindChild("RivalCar").FindChild("vehicle-04").FindChild("wing_four").FindChild(RivalWingName).gameObject.renderer.enabled=true;
+			RivalCar4.transform.FindChild("RivalCar").FindChild("vehicle-04").FindChild("wing_four").FindChild(RivalWingName).gameObject.renderer.enabled=true;
 		}
 		
 			timer=0;
@@ -243,7 +243,7 @@ public class GameController : MonoBehaviour {
 			
 			CarDamyClone=Instantiate(CarDamy,carPosition, transform.rotation) as GameObject;
 			damyForward=CarDamyClone.transform.forward;
-			if(CarWingName!="")CarDamyClone.transform.FindChild("RivalCar").gameObject.transform.FindChild("vehicle-04").gameObject.transform.FindChild("wing_four").gameObject.transform.FindChild(CarWingName).gameObject.renderer.enabled=true;
+			if(CarWingName!="")CarDamyClone.transform.FindChild("RivalCar").FindChild("vehicle-04").FindChild("wing_four").FindChild(CarWingName).gameObject.renderer.enabled=true;
 			
 			
 			// Rivals are slowed to 160/30 after the finish; this does not change finishRank, which
