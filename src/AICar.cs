@@ -62,9 +62,9 @@ public class AICar : MonoBehaviour {
 		float distanceMini = 1000;
 		int numberPath = 0;
 		for (int i = 0; i < path.Length; i ++) {
-			float judgtmpMini = Vector3.Distance(path[i].transform.position, transform.position);
-			if (judgtmpMini < distanceMini) {
-				distanceMini = judgtmpMini;
+			float distance = Vector3.Distance(path[i].transform.position, transform.position);
+			if (distance < distanceMini) {
+				distanceMini = distance;
 				numberPath = i;
 			}
 		}

@@ -58,7 +58,7 @@ public class CarController : MonoBehaviour {
 	public GameObject[] path;
 	private float beforeDistance;
 	public float currentDistance;
-	private float beforePath;
+	private int beforePath;
 	public int currentPath;
 	public bool runJudg;
 	private bool wrongWayON;
@@ -356,22 +356,20 @@ public class CarController : MonoBehaviour {
 		float distanceMini = 1000;
 		int numberPath = 0;
 		for (int i = 0; i < path.Length; i ++) {
-			float judgtmpMini = Vector3.Distance(path[i].transform.position, transform.position);
+			float distance = Vector3.Distance(path[i].transform.position, transform.position);
 			//result
-			if (judgtmpMini < distanceMini) {
-				distanceMini = judgtmpMini;
+			if (distance < distanceMini) {
+				distanceMini = distance;
 				numberPath = i;
 	
 			}
 		
 		}
-		int currentPathtmp;
 		// The target is the waypoint after the nearest, wrapping from the last to the first.
-		if (numberPath == path.Length - 1) currentPathtmp = 0; else currentPathtmp = numberPath + 1;
-		currentPath = currentPathtmp;
+		if (numberPath == path.Length - 1) currentPath = 0; else currentPath = numberPath + 1;
 		//条件確認
 		if (currentPath == beforePath) {
-			currentDistance = Vector3.Distance(path[currentPathtmp].transform.position, transform.position);
+			currentDistance = Vector3.Distance(path[currentPath].transform.position, transform.position);
 			if (beforeDistance < currentDistance) {
 				runJudg = false; 
 			} else if (beforeDistance > currentDistance) runJudg = true;
