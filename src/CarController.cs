@@ -196,8 +196,8 @@ public class CarController : MonoBehaviour {
 		
 		
 		//steer angle
-		var steerAngle = rigidbody.velocity.magnitude / lowestSteerAtSpeed;
-		float steerInput = Mathf.Lerp(lowSpeedSteerAngel, highSpeedSteerAngel, steerAngle);
+		var speedFactor = rigidbody.velocity.magnitude / lowestSteerAtSpeed;
+		float steerInput = Mathf.Lerp(lowSpeedSteerAngel, highSpeedSteerAngel, speedFactor);
 		
 		// Right wins when both arrows are held.
 		if (Rp == 1) steerInput *= 1; else if (Lp == 1) steerInput *= -1; else steerInput = 0;
@@ -302,12 +302,12 @@ public class CarController : MonoBehaviour {
 		//スピードメーター
 		GUI.DrawTexture(new Rect (0, 0, Screen.width/5, Screen.width/10), speedoMeterDial);
 		// 240 maps to a half turn, so 120 turns the pointer 90°. Reverse uses the magnitude.
-		float speedKmph = currentSpeed / 240; //最大値は240km/h
-		float rotateSpeed;
-		if (!(currentSpeed < 0)) rotateSpeed = Mathf.Lerp(0, 180, speedKmph); else rotateSpeed = Mathf.Lerp(0, 180, -speedKmph);
+		float meterFraction = currentSpeed / 240; //最大値は240km/h
+		float meterAngle;
+		if (!(currentSpeed < 0)) meterAngle = Mathf.Lerp(0, 180, meterFraction); else meterAngle = Mathf.Lerp(0, 180, -meterFraction);
 		// The pivot is the bottom centre of the w/5 by w/10 dial and the centre of the square
 		// pointer.
-		GUIUtility.RotateAroundPivot(rotateSpeed,new Vector2(Screen.width/10,Screen.width/10));
+		GUIUtility.RotateAroundPivot(meterAngle,new Vector2(Screen.width/10,Screen.width/10));
 		GUI.DrawTexture(new Rect (0, 0, Screen.width/5, Screen.width/5), speedoMeterPointer);
 	   
 	}

@@ -256,8 +256,8 @@ public GUIStyle labelStyle2;
 	} 
 	
 	//steering 
-	var adjustSteerAngel =rigidbody.velocity.magnitude/lowestSteerAtSpeed; //the current angel
-	var steerAngle=Mathf.Lerp(lowSpeedSteerAngel,highSpeedSteerAngel,adjustSteerAngel); //steer angel
+	var speedFactor =rigidbody.velocity.magnitude/lowestSteerAtSpeed; //share of lowestSteerAtSpeed
+	var steerAngle=Mathf.Lerp(lowSpeedSteerAngel,highSpeedSteerAngel,speedFactor); //steer angel
 	
 	// Right takes priority when both directions are held.
 	if( Rp==1){ 
@@ -382,8 +382,8 @@ public GUIStyle labelStyle2;
     if(i==0){gearBase=0; }else{  gearBase=gearRatio[i-1];}//b
     top=gearRatio[i];
     
-    var distance= (Mathf.Abs(currentSpeed)-gearBase)/  (top-gearBase)+1; //cal
-    audio.pitch=distance ;//sound
+    var enginePitch= (Mathf.Abs(currentSpeed)-gearBase)/  (top-gearBase)+1; //cal
+    audio.pitch=enginePitch ;//sound
     
 	}
 	
@@ -393,7 +393,7 @@ public GUIStyle labelStyle2;
 	 GUI.DrawTexture(new Rect (0,0,Screen.width/5 ,Screen.width/10 ),speedoMeterDial);//meter backareound
 	 // A speed of 240 maps to 180 degrees, and Lerp pins higher speeds there. 120 gives 90
 	 // degrees. In reverse the negated t clamps to 0, so the pointer rests at 0.
-	 float guiAngle= Mathf.Abs( currentSpeed/240 );//determines how far till empty meeter (240 is full)
+	 float meterFraction= Mathf.Abs( currentSpeed/240 );//determines how far till empty meeter (240 is full)
 	 
 	 
   
@@ -401,9 +401,9 @@ public GUIStyle labelStyle2;
 	 
 	 float meterAngle;
 	 if(currentSpeed>=0){
-	 meterAngle=Mathf.Lerp(0,180,guiAngle);
+	 meterAngle=Mathf.Lerp(0,180,meterFraction);
 	 }else{
-	 meterAngle=Mathf.Lerp(0,180,-guiAngle);
+	 meterAngle=Mathf.Lerp(0,180,-meterFraction);
 	 } 
 	 
 	 
