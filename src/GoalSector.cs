@@ -84,14 +84,13 @@ public class GoalSector : MonoBehaviour {
 	/// player.
 	/// </summary>
 	public void FinishRankCheck(){
-		int fR;
-		fR=0;
+		int finishRank=0;
 		var CarLap=CarObj.transform.root.gameObject.GetComponent<CarController>().Laps;
 		
 		for(var i=0;i<AIcars.Length;i++){
 			var AILap=AIcars[i].transform.root.gameObject.GetComponent<AICar>().Laps;
-			if(AILap>=CarLap)fR++;
+			if(AILap>=CarLap)finishRank++;
 		}
-		GameControllerObj.transform.root.gameObject.GetComponent<GameController>().finishRank=fR;
+		GameControllerObj.transform.root.gameObject.GetComponent<GameController>().finishRank=finishRank;
 	}
 }
