@@ -352,6 +352,4 @@ public class GarageController : MonoBehaviour {
 
 	}
 
-	public void Main () {}
-
 }
