@@ -315,8 +315,7 @@ public class CarController : MonoBehaviour {
 	void  OnCollisionEnter (Collision other) {
 		//check
 		if (other.transform.tag != "jimen") if (other.transform.tag != "Terrain") if (!(other.transform == transform)) if (other.contacts.Length != 0) {
-			int i = 0;
-			for (i = 0; i < other.contacts.Length; i ++) {
+			for (int i = 0; i < other.contacts.Length; i ++) {
 				Instantiate (spark, other.contacts[i].point, Quaternion.identity);
 				Instantiate (crashSound, other.contacts[i].point, Quaternion.identity);
 			}	
